@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class LayerManager : MonoBehaviour
+{
+    static int _layerConsumable = 31;
+    static int _layerBlockade = 32;
+
+    public static int LayerConsumable()
+    {
+        return _layerConsumable;
+    }
+
+    public static int LayerBlockade()
+    {
+        return _layerBlockade;
+    }
+}
