@@ -91,7 +91,7 @@ public class AdManager : MonoBehaviour
     /// </summary>
     public void RevertRotation()
     {
-        if(GameControl._instance._gameType == GameControl.GameType.Gravity)
+        if(GameControl._instance._gameType == GameControl.GameType.Highway)
         {
             Screen.orientation = ScreenOrientation.Portrait;
         }

@@ -8,13 +8,13 @@ public class CameraFollow : MonoBehaviour
     public float smoothing = 5f;
 
     /// <summary>
-    /// Only Gravity mode looks for the ship this early. Start covers the other modes.
+    /// Only Highway mode looks for the ship this early. Start covers the other modes.
     /// </summary>
     void Awake()
     {
         if (GameControl._instance)
         {
-            if (GameControl._instance._gameType == GameControl.GameType.Gravity)
+            if (GameControl._instance._gameType == GameControl.GameType.Highway)
             {
                 if (target == null)
                 {
@@ -40,7 +40,7 @@ public class CameraFollow : MonoBehaviour
         if (target == null)
             return;
 
-        if (GameControl._instance._gameType == GameControl.GameType.Gravity && GameStateManager.GameState != GameState.Won)
+        if (GameControl._instance._gameType == GameControl.GameType.Highway && GameStateManager.GameState != GameState.Won)
         {
             Vector3 targetCamPos = target.position + offset;
             // With smoothing 5 and a step of 0.02 s, each step closes 10% of the remaining gap.

@@ -46,6 +46,7 @@ public class CameraMenu : MonoBehaviour
         // Offset is measured against the first position, so the same framing applies to every
         // ship.
         offset = transform.position - target.position;
+        SetInitialTargetPosition();
         GameControl._instance.SetSelectedShip(target.GetComponent<FriendlyEntity>());
 
         if (_CameraMoved != null)

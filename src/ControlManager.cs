@@ -33,11 +33,12 @@ public class ControlManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Handles swipes only, acting on the entity from the last CheckInput(entity) call.
+    /// Handles swipes and taps, acting on the entity from the last CheckInput(entity) call.
     /// </summary>
     public void CheckInput()
     {
         ProcessSwipes();
+        ProcessTouches();
     }
 
     void ProcessTouches()
@@ -164,9 +165,9 @@ public class ControlManager : MonoBehaviour
             }
         }
 
-        if(GameControl._instance._gameType == GameControl.GameType.Gravity)
+        if(GameControl._instance._gameType == GameControl.GameType.Highway)
         {
-            // Gravity uses GetKeyUp, one move per release, and is also allowed in Tutorial.
+            // Highway uses GetKeyUp, one move per release, and is also allowed in Tutorial.
             if (Input.GetKeyUp(KeyCode.LeftArrow) || SwipeManager.IsSwipingLeft())
             {
                 if (GameStateManager.GameState == GameState.Playing || GameStateManager.GameState == GameState.Tutorial)

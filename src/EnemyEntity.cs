@@ -123,15 +123,15 @@ public class EnemyEntity : Entity
             transform.rotation = UnityEngine.Random.rotation;
         }
 
-        // In Offensive mode, an armed enemy facing a player with no weapon destroys itself after
+        // In Highway mode, an armed enemy facing a player with no weapon destroys itself after
         // three seconds so the player is never left stuck.
         if(_weaponObj && _player)
         {
             //If player does not have a weapon or a special weapon...
             if(!_player._weaponObj || !_player._weaponObj && !_player._specialWeaponObj)
             {
-                //Offensive gametype
-                if (GameControl._instance._gameType == GameControl.GameType.Offensive)
+                //Highway gametype
+                if (GameControl._instance._gameType == GameControl.GameType.Highway)
                     StartCoroutine(SelfDestructSequence());
             }
             
@@ -158,12 +158,12 @@ public class EnemyEntity : Entity
 
     void FixedUpdate()
     {
-        //OFFENSIVE ONLY
+        //HIGHWAY ONLY
         //This checks if we can move this enemy ship for offensive. We may use a similar concept for the invaders game.
         if (_player == null)
             return;
 
-        if (_subClass == SubClass.Enemy && GameStateManager.GameState == GameState.Playing && GameControl._instance._gameType == GameControl.GameType.Offensive)
+        if (_subClass == SubClass.Enemy && GameStateManager.GameState == GameState.Playing && GameControl._instance._gameType == GameControl.GameType.Highway)
         {
             //Check where player is in relation to ship
             if (_targetPlayer)

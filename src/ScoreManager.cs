@@ -84,7 +84,7 @@ public class ScoreManager : MonoBehaviour
 	public static void SetHighScore()
 	{
 		// High Score Lanes
-		if (GameControl._instance._gameType == GameControl.GameType.Lanes)
+		if (GameControl._instance._gameType == GameControl.GameType.Highway)
 		{
 			if (_score > instance._highScoreLanes)
 			{

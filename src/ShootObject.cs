@@ -101,10 +101,10 @@ public class ShootObject : MonoBehaviour
                 _hitEntity = c.gameObject.GetComponentInParent<Entity>();
 
             }
-            // Enemy shots pass through Normal enemies and only damage other enemy subclasses.
+            // Enemy shots pass through ordinary Enemy ships and only damage other enemy subclasses.
             if (_srcEntity.IsEnemy() && _hitEntity.IsEnemy())
             {
-                if (_hitEntity.GetComponent<EnemyEntity>()._subClass == EnemyEntity.SubClass.Normal)
+                if (_hitEntity.GetComponent<EnemyEntity>()._subClass == EnemyEntity.SubClass.Enemy)
                 {
                     return;
                 }

@@ -100,7 +100,7 @@ public class Spawner : MonoBehaviour
         
         // In lane mode the player must already exist in the scene; otherwise FindObjectOfType
         // returns null and this line throws.
-        if (GameControl._instance._gameType == GameControl.GameType.Lanes)
+        if (GameControl._instance._gameType == GameControl.GameType.Highway)
         {
             _player = FindObjectOfType<FriendlyEntity>().transform;
         }
@@ -137,14 +137,14 @@ public class Spawner : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        if (GameControl._instance._gameType == GameControl.GameType.Lanes)
+        if (GameControl._instance._gameType == GameControl.GameType.Highway)
         {
             _player = FindObjectOfType<FriendlyEntity>().transform;
         }
 
        
         
-        if (GameControl._instance._gameType == GameControl.GameType.Lanes)
+        if (GameControl._instance._gameType == GameControl.GameType.Highway)
         {
             ConfigureLaneSpawns();
         }

@@ -89,7 +89,7 @@ public class UIMenuOverlay : MonoBehaviour {
 
     public void OnButtonAddCoins()
     {
-
+        OnButtonShop();
     }
 
     public void OnButtonClickLeftArrow()

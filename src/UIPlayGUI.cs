@@ -209,7 +209,7 @@ public class UIPlayGUI : MonoBehaviour {
 
     private void SetScore() // Sets the score text - changes based on the game type
     {
-        if (GameControl._instance._gameType == GameControl.GameType.Warp)
+        if (GameControl._instance._gameType == GameControl.GameType.Highway)
         {
             // The distance is capped at the warp's length, and the percentage is clamped to 0–100
             // and rounded, e.g. 1250 of 5000 gives "25%".

@@ -131,25 +131,28 @@ public class UIShipUnlockDetail : MonoBehaviour
             ActivateObject();
             CheckActivation();
             
-            // Tutorial status is read for the slot, but no tutorial is started from here.
+            // The first activation in each slot starts that slot's tutorial until it is completed.
             if (GameStateManager.GameState == GameState.Menu)
             {
                 if (uiBtn._unlockableObj.GetComponent<Unlockable>()._unlockType == Unlockable.UnlockType.Primary)
                 {
                     if (!TutorialManager.instance.GetTutorialCompletedStatus(TutorialManager.TutorialKey.PrimaryWeapon))
                     {
+                        TutorialManager.instance.ActivateTutorial(TutorialManager.TutorialKey.PrimaryWeapon);
                     }
                 }
                 else if (uiBtn._unlockableObj.GetComponent<Unlockable>()._unlockType == Unlockable.UnlockType.Secondary)
                 {
                     if (!TutorialManager.instance.GetTutorialCompletedStatus(TutorialManager.TutorialKey.SecondaryWeapon))
                     {
+                        TutorialManager.instance.ActivateTutorial(TutorialManager.TutorialKey.SecondaryWeapon);
                     }
                 }
                 else if (uiBtn._unlockableObj.GetComponent<Unlockable>()._unlockType == Unlockable.UnlockType.Shield)
                 {
                     if (!TutorialManager.instance.GetTutorialCompletedStatus(TutorialManager.TutorialKey.Shield))
                     {
+                        TutorialManager.instance.ActivateTutorial(TutorialManager.TutorialKey.Shield);
                     }
                 }
             }
