@@ -389,7 +389,7 @@ public class FriendlyEntity : Entity
             {
                 Dead();
             }
-            else if (c.gameObject.GetComponentInChildren<SpawnedObject>()._ObjectType == SpawnedObject.ObjectType.Damage)
+            else if (c.gameObject.GetComponentInChildren<SpawnedObject>()._ObjectType == SpawnedObject.ObjectType.Enemy)
             {
                 ApplyDamage(c.gameObject.GetComponentInChildren<SpawnedObject>()._damageCaused);
                 c.gameObject.GetComponentInChildren<SpawnedObject>().InstantiateEffect();
