@@ -50,6 +50,7 @@ public class UIMenu : MonoBehaviour
         UIShopDetail.instance.Hide();
         UIGameSelection.instance.Hide();
         UIGameSelectionLevels.instance.Hide();
+        UIShipUnlock.instance.Hide();
     }
 
     private void AndroidReview()
