@@ -143,6 +143,7 @@ public class UIShipUnlock : MonoBehaviour
     {
         AudioManager.PlayOneShotClip(UIMenu.instance._buttonClip);
         Hide();
+        ControlManager.instance.RevertUnlockView();
         UIShipDetail.instance.Show();
         UIShipDetail.instance.SetDetails(GameControl._instance._selectedShip);
     }

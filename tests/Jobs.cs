@@ -91,6 +91,9 @@ public class Jobs : Play
         s = Do("tap");
         Assert.DoesNotContain("UIShipUnlock:", s);
         Assert.Contains("UIShipDetail:", s);
+        // Closed by its return button, the view opens again on the next tap.
+        Assert.DoesNotContain("UIShipUnlock:", Do("tap", "press OnButtonClickReturn"));
+        Assert.Contains("UIShipUnlock:", Do("tap"));
     }
 
     [Fact]
