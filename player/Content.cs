@@ -80,7 +80,7 @@ static class Content
         SecondaryItem = MakeItem("Missile Pod", "weapon-missile-pod", Unlockable.UnlockType.Secondary, 150, MissileWeapon,
             "Heavy missiles that splash nearby enemies.", "Damage", "10-15", "Ammo", "5", "Splash", "1");
         ShieldItem = MakeItem("Deflector", "shield-deflector", Unlockable.UnlockType.Shield, 100, null,
-            "Absorbs damage until it breaks; regenerates.", "Strength", "30", "Regen", "5/s", "Type", "Standard");
+            "Absorbs damage until it breaks.", "Strength", "30", "Regen", "none", "Type", "Standard");
         var sh = Add<Shield>(ShieldItem);
         sh._shieldType = Shield.ShieldType.Standard; sh._defaultShield = 30; sh._shieldRegenRate = 5; sh._shieldRegenInterval = 1;
 
