@@ -94,7 +94,6 @@ namespace UnityEngine
         public static IEnumerable<GameObject> RootObjects() =>
             objects.Where(g => !g._destroyed && g.transform._parent is null && IsLoaded(g)).ToArray();
 
-        internal static GameObject[] Roots(SceneData s) => objects.Where(g => !g._destroyed && g.transform._parent is null && g._scene == s).ToArray();
         internal static bool IsLoaded(GameObject go) { SceneData s = go.transform.root.gameObject._scene; return s == activeScene || s == ddolScene; }
         static bool InPrefab(GameObject go) => go.transform.root.gameObject._scene == prefabScene;
 
@@ -363,7 +362,6 @@ namespace UnityEngine
         internal static double _time;
         internal static float _frameDelta;
         internal static bool _inFixed;
-        public static float time => (float)_time;
         public static float deltaTime => _inFixed ? fixedDeltaTime : _frameDelta;
         public static float fixedDeltaTime => Engine.FrameTime;
         public static float timeScale { get; set; } = 1f;

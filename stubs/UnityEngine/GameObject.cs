@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -15,7 +14,6 @@ namespace UnityEngine
         internal SceneData _scene;
         string _name;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Engine.activeScene, Engine.Deferring) { }
         internal GameObject(string name, SceneData scene, bool defer)
         {
@@ -31,7 +29,6 @@ namespace UnityEngine
         public int layer { get => _layer; set => _layer = value; }
         public bool activeSelf => _active;
         public bool activeInHierarchy => _active && (transform._parent is null || transform._parent.gameObject.activeInHierarchy);
-        public Scene scene => new Scene(transform.root.gameObject._scene);
 
         public void SetActive(bool value)
         {
@@ -95,13 +92,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (Component c in _components) if (c is T t) list.Add(t);
-            return list.ToArray();
-        }
-
         // Like the engine: objects inactive in the hierarchy are skipped unless includeInactive.
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
@@ -142,7 +132,6 @@ namespace UnityEngine
         public Transform transform => _go.transform;
         public override string name { get => _go.name; set => _go.name = value; }
         public T GetComponent<T>() => _go.GetComponent<T>();
-        public T[] GetComponents<T>() => _go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => _go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => _go.GetComponentInParent<T>(includeInactive);

@@ -31,7 +31,6 @@ namespace UnityEngine
         public override int GetHashCode() => _id;
         public override string ToString() => $"{name} ({GetType().FullName})";
 
-        public static T Instantiate<T>(T original) where T : Object => Serializer.Clone(original, null, false, default, default);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Serializer.Clone(original, parent, false, default, default);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Serializer.Clone(original, null, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Serializer.Clone(original, parent, true, position, rotation);

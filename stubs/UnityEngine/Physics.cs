@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public Vector3 center, extents;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-        public Vector3 size => extents * 2f;
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
         public bool Intersects(Bounds b) =>
@@ -33,21 +32,9 @@ namespace UnityEngine
         internal override Vector3 WorldSize { get { Vector3 s = Vector3.Scale(size, transform.lossyScale); return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)); } }
     }
 
-    public sealed class SphereCollider : Collider
-    {
-        public float radius = 0.5f;
-        public Vector3 center;
-        internal override Vector3 LocalCenter => center;
-        internal override Vector3 WorldSize
-        {
-            get { Vector3 s = transform.lossyScale; float d = 2 * radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); return new Vector3(d, d, d); }
-        }
-    }
-
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        None = 0, FreezePositionY = 4
     }
 
     public sealed class Rigidbody : Component
@@ -63,15 +50,12 @@ namespace UnityEngine
         public Collider collider { get; }
         internal Collision(Collider other) { collider = other; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
         public float distance { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics
@@ -180,7 +164,7 @@ namespace UnityEngine
                 if (miss || tmax < tmin || tmin < 0 || tmin > best) continue;
                 best = tmin;
                 hit = true;
-                hitInfo = new RaycastHit { collider = c, distance = tmin, point = origin + d * tmin };
+                hitInfo = new RaycastHit { collider = c, distance = tmin };
             }
             return hit;
         }

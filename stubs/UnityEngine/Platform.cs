@@ -7,7 +7,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -26,7 +26,7 @@ namespace UnityEngine
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
     }
 
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+    public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3 }
 
     public static class Screen
     {
@@ -147,12 +147,11 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
+    public enum TouchPhase { Began, Ended }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }

@@ -22,7 +22,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
@@ -30,7 +30,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData d) { this.d = d; }
         public string name => d?.name ?? "";
         public int buildIndex => d?.index ?? -1;
-        public GameObject[] GetRootGameObjects() => Engine.Roots(d);
     }
 
     public static class SceneManager

@@ -15,7 +15,6 @@ namespace UnityEngine
         public Quaternion localRotation { get => _lr; set => _lr = value; }
         public Vector3 localScale { get => _ls; set => _ls = value; }
         public Vector3 localEulerAngles { get => _lr.eulerAngles; set => _lr = Quaternion.Euler(value); }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 lossyScale => _parent is null ? _ls : Vector3.Scale(_parent.lossyScale, _ls);
 
@@ -58,7 +57,6 @@ namespace UnityEngine
         }
 
         public int childCount => _children.Count;
-        public Transform GetChild(int index) => _children[index];
         public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
 
         public void LookAt(Transform target) => LookAt(target.position);

@@ -14,7 +14,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 }
@@ -45,10 +44,7 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
     }
 
-    public struct RaycastResult
-    {
-        public GameObject gameObject { get; set; }
-    }
+    public struct RaycastResult { }
 }
 
 namespace UnityEngine.UI
