@@ -219,6 +219,8 @@ public class Jobs : Play
     public void J11_WonScreenAdNextLevelAndMenu()
     {
         Hangar();
+        ObjectData.control.AddToObject("ship-raptor");
+        Do("key Right", "wait 0.2");
         GameControl._instance.distanceMultiplier = 3;
         Fly("Highway", 1);
         Assert.Contains("UIWonGUI: Title \"LEVEL COMPLETE\"", Until("UIWonGUI", 15));
@@ -229,7 +231,9 @@ public class Jobs : Play
         Assert.Equal(6f, GameControl._instance.GetDistance());
         Assert.Contains("UIWonGUI", Until("UIWonGUI", 15));
         Assert.Contains(HighwayLevelData.control.RetrieveLevels(), l => l.level == 2);
-        Assert.StartsWith("== Hangar | state Menu", Do("press OnButtonMainMenu", "wait 1"));
+        s = Do("press OnButtonMainMenu", "wait 1");
+        Assert.StartsWith("== Hangar | state Menu", s);
+        Assert.Contains("Name \"Raptor\"", s); // the hangar opens on the chosen ship
     }
 
     [Fact]
