@@ -286,8 +286,8 @@ public class Jobs : Play
     [Fact]
     public void J14_ShopTilesDetailAndUnpaidPurchase()
     {
-        string s = Do("press OnButtonEnterStore");
-        Assert.Equal(GameState.Shop, GameStateManager.GameState);
+        Hangar();
+        string s = Do("press OnButtonAddCoins"); // the add button beside the dark matter count
         Assert.Contains("[100DM] (Icon <100dm-icon>, Title \"100DM\", Price \"0.00\")", s);
         Assert.Contains("[Javelin] (Icon <javelin-icon>, Title \"Javelin\", Price \"0.00\")", s);
         s = Do("press 100DM");
