@@ -31,7 +31,7 @@ public class Weapon : MonoBehaviour
         owner._shooting = true;
 
         _ammo--;
-        AmmoUpdated();
+        AmmoUpdated(owner);
 
         if (playSound)
         {
@@ -42,12 +42,11 @@ public class Weapon : MonoBehaviour
     public void _IncreaseAmmo(int value)
     {
         _ammo = Mathf.Clamp(_ammo + value, 0, _maxAmmo);
-        AmmoUpdated();
+        AmmoUpdated(GetComponentInParent<Entity>());
     }
 
-    void AmmoUpdated()
+    void AmmoUpdated(Entity owner)
     {
-        Entity owner = GetComponentInParent<Entity>();
         if (!owner || !owner.IsFriendly())
             return;
 
