@@ -12,6 +12,9 @@ public class SwipeManager : MonoBehaviour
 
     Vector2 _startPosition;
 
+    static readonly Vector2[] _directions = { CardinalDirection.Up, CardinalDirection.Down, CardinalDirection.Right, CardinalDirection.Left,
+        CardinalDirection.UpRight, CardinalDirection.UpLeft, CardinalDirection.DownRight, CardinalDirection.DownLeft };
+
     void Awake()
     {
         instance = this;
@@ -35,12 +38,9 @@ public class SwipeManager : MonoBehaviour
         if (delta.magnitude <= instance._minSwipeDistance)
             return Vector2.zero;
 
-        Vector2[] directions = { CardinalDirection.Up, CardinalDirection.Down, CardinalDirection.Right, CardinalDirection.Left,
-            CardinalDirection.UpRight, CardinalDirection.UpLeft, CardinalDirection.DownRight, CardinalDirection.DownLeft };
-
         Vector2 nearest = Vector2.zero;
         float best = float.MinValue;
-        foreach (Vector2 direction in directions)
+        foreach (Vector2 direction in _directions)
         {
             float alignment = Vector2.Dot(delta.normalized, direction.normalized);
             if (alignment > best)
