@@ -94,6 +94,8 @@ namespace UnityEngine
         public static IEnumerable<GameObject> RootObjects() =>
             objects.Where(g => !g._destroyed && g.transform._parent is null && IsLoaded(g)).ToArray();
 
+        // Objects active in a loaded scene, as Find*, Camera.main and physics see them.
+        internal static GameObject[] Live() => objects.Where(g => !g._destroyed && g.activeInHierarchy && IsLoaded(g)).ToArray();
         internal static bool IsLoaded(GameObject go) { SceneData s = go.transform.root.gameObject._scene; return s == activeScene || s == ddolScene; }
         static bool InPrefab(GameObject go) => go.transform.root.gameObject._scene == prefabScene;
 

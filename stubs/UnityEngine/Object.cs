@@ -45,12 +45,9 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (GameObject go in Engine.objects.ToArray())
-            {
-                if (go._destroyed || !go.activeInHierarchy || !Engine.IsLoaded(go)) continue;
+            foreach (GameObject go in Engine.Live())
                 foreach (Component c in go._components)
                     if (c is T t) return t;
-            }
             return null;
         }
     }

@@ -68,11 +68,8 @@ namespace UnityEngine
         static List<Collider> Active()
         {
             var list = new List<Collider>();
-            foreach (GameObject go in Engine.objects)
-            {
-                if (go._destroyed || !go.activeInHierarchy || !Engine.IsLoaded(go)) continue;
+            foreach (GameObject go in Engine.Live())
                 foreach (Component c in go._components) if (c is Collider col && col.enabled) list.Add(col);
-            }
             return list;
         }
 

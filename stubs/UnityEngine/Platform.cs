@@ -120,9 +120,8 @@ namespace UnityEngine
         {
             get
             {
-                foreach (GameObject go in Engine.objects)
+                foreach (GameObject go in Engine.Live())
                 {
-                    if (go._destroyed || !go.activeInHierarchy || !Engine.IsLoaded(go)) continue;
                     Camera c = go.GetComponent<Camera>();
                     if (c is not null && c.enabled) return c;
                 }
