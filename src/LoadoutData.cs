@@ -68,7 +68,8 @@ public class LoadoutData : IPersistantData
 		if (File.Exists(Application.persistentDataPath + string.Format("/{0}", _filename)))
 		{
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(Application.persistentDataPath + string.Format("/{0}", _filename), FileMode.Open);
+			bf.Binder = new SaveDataBinder(typeof(List<ShipLoadout>), typeof(ShipLoadout));
+			using FileStream file = File.Open(Application.persistentDataPath + string.Format("/{0}", _filename), FileMode.Open);
 			_shipLoadoutObjects = (List<ShipLoadout>)bf.Deserialize(file);
 			file.Close();
 		}

@@ -65,7 +65,8 @@ public class ObjectData : IPersistantData
 		if (File.Exists(Application.persistentDataPath + string.Format("/{0}", _filename)))
 		{
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(Application.persistentDataPath + string.Format("/{0}", _filename), FileMode.Open);
+			bf.Binder = new SaveDataBinder(typeof(List<UnlockableObject>), typeof(UnlockableObject));
+			using FileStream file = File.Open(Application.persistentDataPath + string.Format("/{0}", _filename), FileMode.Open);
 			_unlockedObjects = (List<UnlockableObject>)bf.Deserialize(file);
 			file.Close();
 		}

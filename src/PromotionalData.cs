@@ -71,7 +71,8 @@ public class PromotionalData : IPersistantData
 		if (File.Exists(Application.persistentDataPath + string.Format("/{0}", _filename)))
 		{
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(Application.persistentDataPath + string.Format("/{0}", _filename), FileMode.Open);
+			bf.Binder = new SaveDataBinder(typeof(Codes), typeof(List<CodeReward>), typeof(CodeReward));
+			using FileStream file = File.Open(Application.persistentDataPath + string.Format("/{0}", _filename), FileMode.Open);
 			Codes codes = (Codes)bf.Deserialize(file);
 			file.Close();
 			_usedCodes = codes._codes;

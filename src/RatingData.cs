@@ -65,7 +65,8 @@ public class RatingData : IPersistantData
 		if (File.Exists(Application.persistentDataPath + string.Format("/{0}", _filename)))
 		{
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(Application.persistentDataPath + string.Format("/{0}", _filename), FileMode.Open);
+			bf.Binder = new SaveDataBinder(typeof(Rating));
+			using FileStream file = File.Open(Application.persistentDataPath + string.Format("/{0}", _filename), FileMode.Open);
 			Rating rating = (Rating)bf.Deserialize(file);
 			file.Close();
 			_rated = rating._rated;

@@ -78,7 +78,8 @@ public class ResourceData : IPersistantData
 		if (File.Exists(Application.persistentDataPath + string.Format("/{0}", _filename)) && !_clearData)
 		{
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(Application.persistentDataPath + string.Format("/{0}", _filename), FileMode.Open);
+			bf.Binder = new SaveDataBinder(typeof(Resource));
+			using FileStream file = File.Open(Application.persistentDataPath + string.Format("/{0}", _filename), FileMode.Open);
 			Resource res = (Resource)bf.Deserialize(file);
 			file.Close();
 			_darkMatter = res._darkMatter;

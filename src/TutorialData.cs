@@ -65,7 +65,8 @@ public class TutorialData : IPersistantData
 		if (File.Exists(Application.persistentDataPath + string.Format("/{0}", _filename)))
 		{
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(Application.persistentDataPath + string.Format("/{0}", _filename), FileMode.Open);
+			bf.Binder = new SaveDataBinder(typeof(List<Tutorial>), typeof(Tutorial));
+			using FileStream file = File.Open(Application.persistentDataPath + string.Format("/{0}", _filename), FileMode.Open);
 			_tutorialObjects = (List<Tutorial>)bf.Deserialize(file);
 			file.Close();
 		}

@@ -1,5 +1,7 @@
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -24,13 +26,22 @@ public class Rules : Play
         Assert.Equal(85f, ship._currentHealth);
         ship._healthRegenRate = 10;
         ship._healthInterval = 1;
+        ship._shieldRegenRate = 5;
+        ship._shieldInterval = 1;
         ship.ApplyDamage(10); // 75, then 10 per second for the 1 s window after the hit
         Do("wait 2");
         Assert.InRange(ship._currentHealth, 84.5f, 85.5f);
+        Assert.InRange(ship._currentShield, 4.5f, 5.5f); // the broken shield, too, only in its 1 s window: 5 per second
         ship.RestoreHealth(50);
         Assert.Equal(100f, ship._currentHealth);
         Assert.Equal(GameState.Intro, GameStateManager.GameState);
+        int destroyed = 0;
+        Entity.DestroyedHandler count = e => destroyed++;
+        Entity.onDestroyedE += count;
         ship.ApplyDamage(100);
+        ship.ApplyDamage(10); // a hit on the wreck does not kill it again
+        Entity.onDestroyedE -= count;
+        Assert.Equal(1, destroyed);
         Assert.True(ship._dead);
         Assert.Equal(GameState.Dead, GameStateManager.GameState);
         Assert.Contains("| destroyed", Do("wait 0.1"));
@@ -209,6 +220,9 @@ public class Rules : Play
         Assert.Contains("UIRate: Question", s); // the third visit
         Assert.Contains("[3] (Level \"3\", Score \"70\", Icon <highway>) | [4]", Do("press OnButtonClickNo", "press OnButtonSelectShip", "press OnButtonClickLaunch", "press Highway"));
         Assert.Contains(InvadersLevelData.control.RetrieveLevels(), l => l.level == 2 && l.score == 40);
+        // A save file swapped for another one is refused before its contents are built.
+        File.Copy(Application.persistentDataPath + "/qs-resource.dat", Application.persistentDataPath + "/qs-tutorial.dat", true);
+        Assert.Throws<SerializationException>(() => TutorialData.control.Load());
     }
 
     [Fact]
