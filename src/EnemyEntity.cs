@@ -40,9 +40,9 @@ public class EnemyEntity : Entity
             {
                 return;
             }
-            // The edge checks run every frame while the ship stays past the limit, so each frame
-            // out there starts another forward coroutine until the march carries it back inside.
-            if (transform.position.x <= -GameControl._instance._gameInvadersMovementConstraints)
+            // A ship past a limit turns and steps forward once; the frames it stays out there while
+            // the march carries it back inside start no further step.
+            if (transform.position.x <= -GameControl._instance._gameInvadersMovementConstraints && moveDir.x < 0)
             {
                 moveDir.x = 1;
                 // Reversing and advancing go together: each time a ship reaches a side limit it
@@ -50,7 +50,7 @@ public class EnemyEntity : Entity
                 StartCoroutine(MoveToPosition(transform.position.z - EnemyInvadersControl.instance._moveForwardDistance));
             }
 
-            if (transform.position.x >= GameControl._instance._gameInvadersMovementConstraints)
+            if (transform.position.x >= GameControl._instance._gameInvadersMovementConstraints && moveDir.x > 0)
             {
                 moveDir.x = -1;
                 StartCoroutine(MoveToPosition(transform.position.z - EnemyInvadersControl.instance._moveForwardDistance));
@@ -123,12 +123,12 @@ public class EnemyEntity : Entity
             transform.rotation = UnityEngine.Random.rotation;
         }
 
-        // In Highway mode, an armed enemy facing a player with no weapon destroys itself after
-        // three seconds so the player is never left stuck.
+        // In Highway mode, an armed enemy facing a player with neither a weapon nor a special
+        // weapon destroys itself after three seconds so the player is never left stuck.
         if(_weaponObj && _player)
         {
             //If player does not have a weapon or a special weapon...
-            if(!_player._weaponObj || !_player._weaponObj && !_player._specialWeaponObj)
+            if(!_player._weaponObj && !_player._specialWeaponObj)
             {
                 //Highway gametype
                 if (GameControl._instance._gameType == GameControl.GameType.Highway)

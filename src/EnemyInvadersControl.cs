@@ -121,10 +121,11 @@ public class EnemyInvadersControl : MonoBehaviour
 
     IEnumerator ShootEnemies()
     {
+        float shootChance = _shootChance;
         if(GameControl._instance.gameLevel > 0)
         {
-            // Scaled by level × 0.75, so level 2 multiplies the chance by 1.5.
-            _shootChance *= (GameControl._instance.gameLevel * _shootChangeIncrement);
+            // Scaled by level × 0.75 from the set chance each cycle, so level 2 multiplies it by 1.5.
+            shootChance = _shootChance * (GameControl._instance.gameLevel * _shootChangeIncrement);
         }
 
         if (GameStateManager.GameState == GameState.Playing)
@@ -132,7 +133,7 @@ public class EnemyInvadersControl : MonoBehaviour
             foreach (EnemyEntity enemy in Spawner.instance._spawnedEnemies.GetComponentsInChildren<EnemyEntity>())
             {
                 float _random = Random.Range(0f, 1f);
-                if (_random <= _shootChance)
+                if (_random <= shootChance)
                 {
                     enemy.ShootWeapon();
                     // Staggers the shots by 0.1 s each, so a cycle lasts the interval plus 0.1 s

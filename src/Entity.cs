@@ -284,7 +284,7 @@ public class Entity : MonoBehaviour
         _currentHealthInterval -= Time.fixedDeltaTime;
 
         //Shield
-        if (_defaultShield > 0 && _shieldRegenRate > 0 && _shieldInterval > 0)
+        if (_defaultShield > 0 && _shieldRegenRate > 0 && _currentShieldInterval > 0)
         {
             _currentShield = _currentShield + GetShieldRegenRate() * Time.fixedDeltaTime;
             _currentShield = Mathf.Clamp(_currentShield, 0, _defaultShield);
@@ -413,7 +413,8 @@ public class Entity : MonoBehaviour
         // the tutorial.
         DamageHealth(_dmg);
 
-        if (_currentHealth <= 0)
+        // A ship already dead is not killed again by a later hit.
+        if (_currentHealth <= 0 && !_dead)
         {
             if (IsFriendly())
             {
@@ -553,8 +554,8 @@ public class Entity : MonoBehaviour
         if (onDamagedE != null)
             onDamagedE(this);
 
-        // Every hit restarts the regeneration window, so health regenerates for _healthInterval
-        // seconds after the latest hit.
+        // Every hit restarts the regeneration windows, so health and shield regenerate for
+        // _healthInterval and _shieldInterval seconds after the latest hit.
         _currentHealthInterval = _healthInterval;
         _currentShieldInterval = _shieldInterval;
     }
@@ -576,7 +577,7 @@ public class Entity : MonoBehaviour
             t += Time.deltaTime / timeToMove;
 
             // Only x and y move toward the target, and z stays where it is.
-            transform.position = Vector3.Lerp(transform.position, new Vector3(position.x, position.y, transform.position.z), t);
+            _transform.position = Vector3.Lerp(_transform.position, new Vector3(position.x, position.y, _transform.position.z), t);
 
             yield return null;
         }

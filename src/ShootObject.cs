@@ -25,6 +25,8 @@ public class ShootObject : MonoBehaviour
     public bool _bounceAttack;
     int _timesBounced = 0;
     public AudioClip _hitAudio;
+    float _hitMinDamage;
+    float _hitMaxDamage;
 
     private void Awake()
     {
@@ -179,23 +181,24 @@ public class ShootObject : MonoBehaviour
 
     public void Hit()
     {
-        // Scaling writes back into the damage fields, so each further Hit scales the already
-        // scaled values. At level 5 the factor is 0.5, so a max of 5 becomes 2.5, then 1.25.
+        // Each Hit scales the set damage into the hit range, so repeated hits do not scale it
+        // again. At level 5 the factor is 0.5, so a max of 5 becomes 2.5.
+        _hitMinDamage = _shootMinDamage;
+        _hitMaxDamage = _shootMaxDamage;
         if (GameControl._instance._gameType == GameControl.GameType.Invaders && _srcEntity.IsEnemy() == true)
         {
-            _shootMaxDamage = _shootMaxDamage * (GameControl._instance.gameLevel * _shootModifier);
-            _shootMinDamage = _shootMinDamage * (GameControl._instance.gameLevel * _shootModifier);
+            _hitMaxDamage = _shootMaxDamage * (GameControl._instance.gameLevel * _shootModifier);
+            _hitMinDamage = _shootMinDamage * (GameControl._instance.gameLevel * _shootModifier);
         }
         else if(GameControl._instance._gameType == GameControl.GameType.Invaders && _srcEntity.IsFriendly() == true)
         {
-            // Each perk bonus is computed from the current value and added to it, so bonuses also
-            // build up across hits.
-            _shootMaxDamage +=  PerkManager.instance.GetPerkValue(_shootMaxDamage);
-            _shootMinDamage += PerkManager.instance.GetPerkValue(_shootMinDamage);
+            // Each perk bonus is computed from the set value and added to it.
+            _hitMaxDamage +=  PerkManager.instance.GetPerkValue(_shootMaxDamage);
+            _hitMinDamage += PerkManager.instance.GetPerkValue(_shootMinDamage);
         }
 
         // Float Random.Range includes both ends, so damage falls anywhere from min to max.
-        _hitEntity.ApplyDamage(Random.Range(_shootMinDamage, _shootMaxDamage));
+        _hitEntity.ApplyDamage(Random.Range(_hitMinDamage, _hitMaxDamage));
 
 
         if (_hitEffect)
@@ -212,8 +215,7 @@ public class ShootObject : MonoBehaviour
             PlayHitAudio();
         }
 
-        // The splash uses the same scaled range. The primary target takes damage again if its own
-        // collider object carries an EnemyEntity that is not Environment.
+        // The splash uses the same scaled range and spares the primary target, which was just hit.
         AttackRadius();
 
         if (!_localisedSpawn)
@@ -225,16 +227,17 @@ public class ShootObject : MonoBehaviour
                 if (_searchDistance > 0)
                 {
                     Collider[] colliders = Physics.OverlapSphere(transform.position, _searchDistance);
-                    if (colliders[0].gameObject.GetComponent<EnemyEntity>())
+                    if (colliders.Length > 0)
                     {
 
                         for (int i = 0; i < colliders.Length; i++)
                         {
-                            if (colliders[i].gameObject.GetComponent<EnemyEntity>())
+                            // The enemy just hit is passed over, so the shot turns to the next one.
+                            if (colliders[i].gameObject.GetComponent<EnemyEntity>() && colliders[i].gameObject.GetComponent<EnemyEntity>() != _hitEntity)
                             {
                                 if (colliders[i].gameObject.GetComponent<EnemyEntity>()._subClass != EnemyEntity.SubClass.Environment)
                                 {
-                                    transform.LookAt(colliders[0].transform.position);
+                                    transform.LookAt(colliders[i].transform.position);
                                 }
                                 break;
                             }
@@ -269,9 +272,11 @@ public class ShootObject : MonoBehaviour
             Collider[] colliders = Physics.OverlapSphere(transform.position, _aoeRadius);
             for (int i = 0; i < colliders.Length; i++)
             {
-                if (colliders[i].gameObject.GetComponent<EnemyEntity>() && colliders[i].gameObject.GetComponent<EnemyEntity>()._subClass != EnemyEntity.SubClass.Environment)
+                EnemyEntity splashEnemy = colliders[i].gameObject.GetComponent<EnemyEntity>();
+                // Enemy shots pass through ordinary Enemy ships here too, as in HitCheck.
+                if (splashEnemy && splashEnemy._subClass != EnemyEntity.SubClass.Environment && splashEnemy != _hitEntity && !(_srcEntity.IsEnemy() && splashEnemy._subClass == EnemyEntity.SubClass.Enemy))
                 {
-                    colliders[i].gameObject.GetComponent<EnemyEntity>().ApplyDamage(Random.Range(_shootMinDamage, _shootMaxDamage));
+                    splashEnemy.ApplyDamage(Random.Range(_hitMinDamage, _hitMaxDamage));
                 }
             }
         }

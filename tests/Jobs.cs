@@ -158,6 +158,19 @@ public class Jobs : Play
         Assert.Contains("Ammo 0.97", Do("tap"));
         Do("wait 8");
         Assert.True(Front() < front);
+        Assert.Equal(0.3f, EnemyInvadersControl.instance._shootChance); // level 1 scales each volley's chance, not the set one
+        // An invader that stays past a side limit while it turns back steps forward once.
+        EnemyEntity edge = Spawner.instance._spawnedEnemies.GetComponentsInChildren<EnemyEntity>()[0];
+        edge.transform.position = new Vector3(3.5f, edge.transform.position.y, edge.transform.position.z);
+        float z = edge.transform.position.z;
+        Do("wait 2");
+        Assert.InRange(z - edge.transform.position.z, -0.01f, 0.26f);
+        // An enemy shot hurts by its own range each time: 2-5 × level 1 × 0.1.
+        ShootObject shot = Object.Instantiate(edge._weaponObj.GetComponent<Weapon>()._shootObj, new Vector3(0, 0, -50), Quaternion.identity).GetComponent<ShootObject>();
+        shot.ShootBullet(edge);
+        float health = Ship._currentHealth;
+        for (int i = 0; i < 3; i++) shot.HitCheck(Ship.GetComponent<Collider>());
+        Assert.InRange(health - Ship._currentHealth, 0.6f, 1.5f);
         KillInvaders();
         s = Do("wait 2");
         Assert.Equal(GameState.Won, GameStateManager.GameState);
