@@ -39,8 +39,8 @@ public class Environment : MonoBehaviour
 
     /// <summary>
     /// Picks a random environment that differs from the current one and spawns it from the pool,
-    /// then raises _EnvironmentChanged. The loop never ends if the list has only one entry, or only
-    /// entries equal to the active one, once an environment is active.
+    /// then raises _EnvironmentChanged. When every entry equals the active one, that one is
+    /// spawned again.
     /// </summary>
     public static void SwitchEnvironment()
     {
@@ -59,7 +59,7 @@ public class Environment : MonoBehaviour
         while (!_chosen)
         {
             goRandom = instance._sceneEnvironments[Random.Range(0, instance._sceneEnvironments.Count)];
-            if (!instance._activeEnvironment || goRandom != instance._activeEnvironment)
+            if (!instance._activeEnvironment || goRandom != instance._activeEnvironment || instance._sceneEnvironments.TrueForAll(go => go == instance._activeEnvironment))
             {
                 _chosen = true;
             }

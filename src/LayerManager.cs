@@ -3,7 +3,7 @@ using UnityEngine;
 public class LayerManager : MonoBehaviour
 {
     static int _layerConsumable = 31;
-    static int _layerBlockade = 32;
+    static int _layerBlockade = 30;
 
     public static int LayerConsumable()
     {

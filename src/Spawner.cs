@@ -455,6 +455,14 @@ public class Spawner : MonoBehaviour
             {
                 _obj = GetObjectForLevel(_objs);
             }
+
+            // With no ship for the level, the wait starts over and the other spawns go on.
+            if (!_obj)
+            {
+                _enemySpawned = false;
+                StartCoroutine(SpawnEnemy(_obj, _objs, _parent, _minTime, _maxTime, _iden));
+                yield break;
+            }
             
             int _spawnCount = 0;
             
@@ -556,13 +564,13 @@ public class Spawner : MonoBehaviour
 
     /// <summary>
     /// Keeps drawing at random until an entry has an EnemyEntity whose minimum level is at or below
-    /// the current level. If no entry qualifies, this loop never ends and freezes the frame.
+    /// the current level. If no entry qualifies, it returns null.
     /// </summary>
     private GameObject GetObjectForLevel(GameObject[] objs)
     {
         bool chosen = false;
         GameObject chosenObj = null;
-        while (!chosen)
+        while (!chosen && System.Array.Exists(objs, o => o.GetComponent<EnemyEntity>() && o.GetComponent<EnemyEntity>()._minimumLevelToSpawn <= GameControl._instance.gameLevel))
         {
             chosenObj = objs[UnityEngine.Random.Range(0, objs.Length)];
             if (chosenObj.GetComponent<EnemyEntity>() && chosenObj.GetComponent<EnemyEntity>()._minimumLevelToSpawn <= GameControl._instance.gameLevel)
@@ -580,11 +588,12 @@ public class Spawner : MonoBehaviour
         if (GameStateManager.GameState == GameState.Playing || GameStateManager.GameState == GameState.Tutorial)
         {
             _obj = GetObjectForLevel(_objs);
-            // A pick that does not suit the active environment scene is retried at once in a fresh
-            // coroutine, with no wait. If no eligible object suits the scene, this runs again
-            // every frame.
-            if (!_obj.GetComponent<EnvironmentEnemy>()._compatibleEnvironments.Contains(Environment.instance._activeEnvironmentScene))
+            // No pick for the level, or a pick that does not suit the active environment scene, is
+            // retried in a fresh coroutine on the next frame. If no eligible object suits the
+            // scene, this runs again every frame.
+            if (!_obj || !_obj.GetComponent<EnvironmentEnemy>()._compatibleEnvironments.Contains(Environment.instance._activeEnvironmentScene))
             {
+                yield return null;
                 StartCoroutine(SpawnDifferences(_obj, _objs, _parent, _minTime, _maxTime, _iden));
                 yield break;
             }
@@ -633,15 +642,14 @@ public class Spawner : MonoBehaviour
     }
 
     /// <summary>
-    /// Pushes an object 2 units forward when anything lies within _aoeRadius. This includes the
-    /// object's own collider, so a spawned object with a collider is always moved. The shift is
-    /// applied once and is not checked again.
+    /// Pushes an object 2 units forward when any other object's collider lies within _aoeRadius;
+    /// its own colliders do not count. The shift is applied once and is not checked again.
     /// </summary>
     private void CheckDistance(Transform _transform)
     {
         Collider[] colliders = Physics.OverlapSphere(_transform.position,_aoeRadius);
 
-        if (colliders.Length > 0)
+        if (System.Array.Exists(colliders, c => !c.transform.IsChildOf(_transform)))
         {
             Vector3 pos = new Vector3(_transform.position.x, 0, _transform.position.z + 2);
             _transform.position = pos;

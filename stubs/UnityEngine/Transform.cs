@@ -56,6 +56,12 @@ namespace UnityEngine
             Engine.Refresh(gameObject, true);
         }
 
+        public bool IsChildOf(Transform p)
+        {
+            for (Transform t = this; t is not null; t = t._parent) if (ReferenceEquals(t, p)) return true;
+            return false;
+        }
+
         public int childCount => _children.Count;
         public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
 
@@ -69,7 +75,8 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        [SerializeField] Vector2 m_AnchorMin, m_AnchorMax, m_Pivot = new Vector2(0.5f, 0.5f);
+        [SerializeField] Vector2 m_AnchorMin, m_AnchorMax, m_AnchoredPosition, m_Pivot = new Vector2(0.5f, 0.5f);
+        public Vector2 anchoredPosition { get => m_AnchoredPosition; set => m_AnchoredPosition = value; }
         public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
         public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
         public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
