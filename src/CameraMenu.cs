@@ -126,7 +126,7 @@ public class CameraMenu : MonoBehaviour
                 // stack visuals.
                 if(!tr.GetComponentInChildren<LockVisuals>())
                 {
-                    Instantiate(unlockable._lockedVisuals, tr.localPosition, tr.rotation, tr);
+                    Instantiate(unlockable._lockedVisuals, tr.position, tr.rotation, tr);
                 }
             }
         }

@@ -21,9 +21,9 @@ public class Laser : MonoBehaviour
         RaycastHit hit;
         if (Physics.Raycast(transform.position, transform.forward, out hit))
         {
+            lr.SetPosition(1, new Vector3(0, 0, hit.distance));
             if (hit.collider.GetComponent<FriendlyEntity>() || hit.collider.GetComponent<EnemyEntity>())
             {
-                lr.SetPosition(1, new Vector3(0, 0, hit.distance));
                 BeginAttack(hit);
             }
         }

@@ -202,11 +202,12 @@ public class UIGameSelectionLevels : MonoBehaviour
     //always set scroll to start when it comes on
     private void ResetScrollViewPosition()
     {
-        // Stretching to the parent with a left-middle pivot puts the scroll content back at its
-        // start.
+        // Stretching to the parent with a left-middle pivot and no offset puts the scroll content
+        // back at its start.
         rectTransform.anchorMin = new Vector2(0.0f, 0.0f);
         rectTransform.anchorMax = new Vector2(1.0f, 1.0f);
         rectTransform.pivot = new Vector2(0.0f, 0.5f);
+        rectTransform.anchoredPosition = Vector2.zero;
     }
 
     //instantiates a button with a particular level and score

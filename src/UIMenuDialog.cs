@@ -122,16 +122,24 @@ public class UIMenuDialog : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Runs from Awake too, so it relies on AudioManager.instance already being set; unlike
-	/// UnMuteVolume it has no fallback to _audioManager.
+	/// Runs from Awake too, so like UnMuteVolume it falls back to _audioManager when
+	/// AudioManager.instance is not set yet.
 	/// </summary>
 	private void MuteVolume()
 	{
 		_audioButtonText.text = _unmuteText;
 		_audioButtonImage.color = _unmuteColor;
 
-		AudioManager.instance.SetGlobalVolume (0f);
-		AudioManager.instance.ToggleMute (true);
+		if (AudioManager.instance)
+		{
+			AudioManager.instance.SetGlobalVolume (0f);
+			AudioManager.instance.ToggleMute (true);
+		}
+		else
+		{
+			_audioManager.SetGlobalVolume (0f);
+			_audioManager.ToggleMute (true);
+		}
 
         // Stored as 0 so that Initialise in this dialog and in UIPause restores the muted state on
         // the next load.

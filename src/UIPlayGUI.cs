@@ -30,6 +30,8 @@ public class UIPlayGUI : MonoBehaviour {
 
     public Text warpPercentage; // to show the current warp percentage
 
+    Coroutine _gameMessageRoutine; // The coroutine that hides the game message being shown
+
     private void OnEnable()
     {
         Weapon._AmmoChanged += SetStandardSlider;
@@ -91,8 +93,11 @@ public class UIPlayGUI : MonoBehaviour {
 
     private void SetGameMessageText(string value)
     {
-        // Set the game message as the value and use a coroutine to disable it
-        StartCoroutine(DisplayGameMessageText(value));
+        // Set the game message as the value and use a coroutine to disable it; a newer message
+        // stops the older one's coroutine so it is not hidden early.
+        if (_gameMessageRoutine != null)
+            StopCoroutine(_gameMessageRoutine);
+        _gameMessageRoutine = StartCoroutine(DisplayGameMessageText(value));
     }
 
     private void ConfirmShieldStatus(Entity entity)
@@ -116,8 +121,6 @@ public class UIPlayGUI : MonoBehaviour {
         _gameMessageText.text = value;
         _gameMessageText.gameObject.SetActive(true);
 
-        // Each message starts its own coroutine, so a later message's timer can hide an earlier
-        // message early.
         yield return new WaitForSeconds(2f);
 
         _gameMessageText.gameObject.SetActive(false);

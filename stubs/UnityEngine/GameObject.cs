@@ -156,6 +156,7 @@ namespace UnityEngine
 
         // Stops only coroutines started by name; every coroutine here is started from an IEnumerator.
         public void StopCoroutine(string methodName) { }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 
         public static void print(object message) => Console.WriteLine(message);
     }
