@@ -568,9 +568,12 @@ public class Spawner : MonoBehaviour
     /// </summary>
     private GameObject GetObjectForLevel(GameObject[] objs)
     {
+        if (!System.Array.Exists(objs, o => o.GetComponent<EnemyEntity>() && o.GetComponent<EnemyEntity>()._minimumLevelToSpawn <= GameControl._instance.gameLevel))
+            return null;
+
         bool chosen = false;
         GameObject chosenObj = null;
-        while (!chosen && System.Array.Exists(objs, o => o.GetComponent<EnemyEntity>() && o.GetComponent<EnemyEntity>()._minimumLevelToSpawn <= GameControl._instance.gameLevel))
+        while (!chosen)
         {
             chosenObj = objs[UnityEngine.Random.Range(0, objs.Length)];
             if (chosenObj.GetComponent<EnemyEntity>() && chosenObj.GetComponent<EnemyEntity>()._minimumLevelToSpawn <= GameControl._instance.gameLevel)
